@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ButtonShowInterstitial : MonoBehaviour
+{
+
+	void OnClick () 
+    {
+        Singleton<AdsManager>.Instance.AttemptShowGameOverInterstitial();
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class ShadeBlockAll : Singleton<ShadeBlockAll>
+{
+    [SerializeField]
+    private GameObject shade;
+
+    void Awake()
+    {
+        // The shade starts hidden.
+        shade.SetActive(false);
+    }
+
+    public void ActivateShade()
+    {
+    }
+
+    public void DisableShade()
+    {
+    }
+}
