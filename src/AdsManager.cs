@@ -7,7 +7,7 @@ public class AdsManager : Singleton<AdsManager>
     /// <summary>
     /// Static so loaded ads survive when the manager object is recreated.
     /// </summary>
-    static InterstitialAd OpenGameInterstitial, GameOverInterstitial, ReturnToMenuInterstitial;
+    static InterstitialAd OpenGameInterstitial, GameOverInterstitial;
 
     static int adShowingCount = 0;
 
@@ -142,7 +142,7 @@ public class AdsManager : Singleton<AdsManager>
     }
     public void AttemptShowReturnMenuInterstitial()
     {
-        AttemptShowInterstitial(ReturnToMenuInterstitial);
+        AttemptShowInterstitial(OpenGameInterstitial);
     }
     /// <summary>
     /// Shows only an ad that has finished loading, and returns whether it was shown.

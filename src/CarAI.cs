@@ -20,12 +20,12 @@ public class CarAI : CarController {
 		float fromA = CarTransform.localEulerAngles.z;
 
 		Vector3 to = nextCheckpointTransform.transform.position - CarTransform.position;
-		float toAngle = AngleInDeg(to, CarTransform.up);
+		float toAngle = Mathf.DeltaAngle(fromA, Mathf.Atan2(to.y, to.x) * 180 / Mathf.PI - 90f);
 
 		float distanceFromCheckpoint = Vector3.Distance(nextCheckpointTransform.position, CarTransform.position);
 		// Far from the checkpoint, steer toward its position; within 5.5 units, line up with its
 		// facing instead.
-		float drivingAngle = (distanceFromCheckpoint>5.5f) ? (toAngle) : (toA - fromA)%360;
+		float drivingAngle = (distanceFromCheckpoint>5.5f) ? (toAngle) : Mathf.DeltaAngle(fromA, toA);
 
 		// A dead zone of 3 degrees stops the steering from jittering.
 		if (Mathf.Abs(drivingAngle) < 3f)

@@ -31,11 +31,11 @@ public class CarPlayer : CarController
 	{
 		if (leftTouch)
 		{
-			movementDirection = -1;
+			movementDirection = 1;
 		}
 		else if (rightTouch)
 		{
-			movementDirection = 1;
+			movementDirection = -1;
 		}
 		else
 		{

@@ -22,6 +22,8 @@ public class GameOverPrizeItem : MonoBehaviour {
     private string shareStringTr = "{1} Saniyede {0} araba patlattım. Gel birlikte kapışalım!";
 
     private void OnEnable () {
+        ShareSheets.facebookComposerCompletedEvent += HandlefacebookComposerCompletedEvent;
+        ShareSheets.tweetSheetCompletedEvent += HandletweetSheetCompletedEvent;
 		// Reset before the refresh so the button always opens as available.
 		usedOnce = false;
         _ToggleButton();
@@ -58,6 +60,8 @@ public class GameOverPrizeItem : MonoBehaviour {
 	}
 
 	private void OnDisable () {
+		ShareSheets.facebookComposerCompletedEvent -= HandlefacebookComposerCompletedEvent;
+		ShareSheets.tweetSheetCompletedEvent -= HandletweetSheetCompletedEvent;
 	}
 
 	private void OnClick () {

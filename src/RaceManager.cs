@@ -113,7 +113,7 @@ public class RaceManager : Photon.MonoBehaviour
         values.Add(Constants.CustomProperties.CarSpecial + "_" + carController.photonView.viewID, carController.carSpecialActive);
         // A finish stamp of 0 marks a car that has not finished yet. ControlLapMax later writes
         // the Photon time of the finish here.
-        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0d);
+        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0f);
 
         PhotonNetwork.player.SetCustomProperties(values);
    }
@@ -204,6 +204,12 @@ public class RaceManager : Photon.MonoBehaviour
         }
     }
 
+    void OnPhotonRandomJoinFailed()
+    {
+        // No open room: this player creates one for the others to join.
+        PhotonNetwork.CreateRoom(null);
+    }
+
     /// <summary>
     /// Spawns the local player's car at start point 0. HandleStateChangeEvent moves it to its real
     /// slot when the countdown begins.
@@ -222,7 +228,7 @@ public class RaceManager : Photon.MonoBehaviour
         values.Add(Constants.CustomProperties.CarName + "_" + carController.photonView.viewID, carController.photonView.owner.NickName);
         values.Add(Constants.CustomProperties.CarSelect + "_" + carController.photonView.viewID, CarSelectManager.GetSelectedCar());
         values.Add(Constants.CustomProperties.CarSpecial + "_" + carController.photonView.viewID, CarSelectManager.GetCarSpecialActive());
-        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0d);
+        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0f);
         PhotonNetwork.player.SetCustomProperties(values);
 
         // When more than four cars exist, one AI car is dropped so a real player takes its place.
@@ -268,14 +274,7 @@ public class RaceManager : Photon.MonoBehaviour
         // fewer cars are added than the gap at loop start.
         for (int i = 0; i < 4 - CarsManager.cars.Count; i++)
         {
-            GameObject carPrefab = PhotonNetwork.Instantiate(Constants.Prefabs.CarAI,
-                                                             Vector3.zero, //Collect Start Position 
-                                                             Quaternion.identity, //Collect Start Rotation
-                                                             0);
-
-            carPrefab.AddComponent<CarAI>();
-            carPrefab.AddComponent<BonusPickupController>();
-            carPrefab.AddComponent<CheckPointController>();
+            AddAIPlayer();
         }
     }
 

@@ -54,10 +54,10 @@ public class RankManager : Singleton<RankManager>
             // the rows by it.
             cars[i].rankUser.name = i.ToString();
 
-            // This runs every frame while the local car leads, so WinCount grows each frame rather
-            // than once per race.
-            if (i == 0 && cars[i].photonView.isMine)
+            // A win counts once a race: the race is finished with the local human's car first.
+            if (i == 0 && cars[i].photonView.isMine && !cars[i].carAI && EventManager.state == EventManager.States.Finished && state != EventManager.States.Finished)
             {
+                state = EventManager.States.Finished;
                 AchievementManager.CompleteAchievement(AchievementManager.Achievements.Winner);
 
                 int winCount = CryptoPlayerPrefs.GetInt(Constants.PPStrings.WinCount, 0);

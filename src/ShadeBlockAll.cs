@@ -13,9 +13,11 @@ public class ShadeBlockAll : Singleton<ShadeBlockAll>
 
     public void ActivateShade()
     {
+        shade.SetActive(true);
     }
 
     public void DisableShade()
     {
+        shade.SetActive(false);
     }
 }

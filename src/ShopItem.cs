@@ -27,11 +27,11 @@ public class ShopItem : MonoBehaviour {
 	}
 
 	private void OnEnable () {
-		// Runs before _ControlUsedBefore, so the amount uses shopItemUsed as it stood from an
-		// earlier load.
+		ShareSheets.facebookComposerCompletedEvent += HandlefacebookComposerCompletedEvent;
+		ShareSheets.tweetSheetCompletedEvent += HandletweetSheetCompletedEvent;
+		_ControlUsedBefore();
 		_SetAmountLabels();
 		_SetPriceLabels ();
-		_ControlUsedBefore();
 		if (itemType == ShopItems.VideoAd) {
 			// With no video available the item is dimmed and made unclickable.
 			if (!AdsManager.Instance.CheckVideoAvailable()) {
@@ -47,6 +47,8 @@ public class ShopItem : MonoBehaviour {
 	}
 
 	private void OnDisable () {
+		ShareSheets.facebookComposerCompletedEvent -= HandlefacebookComposerCompletedEvent;
+		ShareSheets.tweetSheetCompletedEvent -= HandletweetSheetCompletedEvent;
 	}
 
 	private void _ControlUsedBefore () {

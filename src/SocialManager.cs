@@ -146,11 +146,13 @@ public class SocialManager : MonoBehaviour
         // Each value must be a string, or the cast throws.
         foreach (System.Collections.Generic.KeyValuePair<string, object> kvp in dictParams)
             temp.Add(kvp.Key, (string)kvp.Value);
+        ShareSheets.ShowFacebookComposer(temp);
     }
 
     //--Twitter Posts
     public static void Share_Twitter(string shareString)
     {
         shareString = shareString + hashtag + storeLink;
+        ShareSheets.ShowTweetComposer(shareString);
     }
 }
