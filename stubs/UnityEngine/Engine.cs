@@ -25,8 +25,23 @@ namespace UnityEngine
 		public static event Action Frame;
 
 		public static IEnumerable<GameObject> Objects => all.Where(g => !g.destroyed && !g.IsAsset);
-		internal static IEnumerable<Component> LiveComponents() => Objects.SelectMany(g => g.components).Where(c => !c.destroyed).ToList();
-		static IEnumerable<MonoBehaviour> Live() => LiveComponents().OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy);
+		/// <summary>The components of the active scene objects, parents before children.</summary>
+		internal static List<Component> ActiveComponents()
+		{
+			var list = new List<Component>();
+			for (int i = 0; i < roots.Count; i++) Gather(roots[i], list);
+			return list;
+		}
+
+		static void Gather(Transform t, List<Component> list)
+		{
+			GameObject g = t.gameObject;
+			if (g.destroyed || !g.activeSelf_ || g.asset) return;
+			list.AddRange(g.components.Where(c => !c.destroyed));
+			for (int i = 0; i < t.children.Count; i++) Gather(t.children[i], list);
+		}
+
+		static IEnumerable<MonoBehaviour> Live() => ActiveComponents().OfType<MonoBehaviour>();
 
 		public static void RegisterScene(int index, Action build) => scenes[index] = build;
 		public static void NextFrame(Action a) => nextFrame.Add(a);
@@ -58,10 +73,11 @@ namespace UnityEngine
 			Time.frameCount++;
 			var actions = nextFrame.ToList(); nextFrame.Clear();
 			foreach (var a in actions) Guard(a);
-			foreach (var b in Live().Where(b => b.enabled && !b.started).ToList()) { b.started = true; Call(b, "Start"); }
-			foreach (var b in Live().Where(b => b.enabled && b.started).ToList()) Call(b, "FixedUpdate");
+			var live = Live().ToList();
+			foreach (var b in live) if (!b.started && Running(b, false)) { b.started = true; Call(b, "Start"); }
+			foreach (var b in live) if (Running(b, true)) Call(b, "FixedUpdate");
 			Physics2D.Step(dt);
-			foreach (var b in Live().Where(b => b.enabled && b.started).ToList()) Call(b, "Update");
+			foreach (var b in live) if (Running(b, true)) Call(b, "Update");
 			foreach (var i in invokes.Where(i => i.due <= Time.time).ToList())
 			{
 				invokes.Remove(i);
@@ -79,6 +95,8 @@ namespace UnityEngine
 			}
 			if (pendingLoad >= 0) LoadScene(pendingLoad);
 		}
+
+		static bool Running(MonoBehaviour b, bool started) => b.started == started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 
 		static void Guard(Action a)
 		{

@@ -37,9 +37,9 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object obj, float delay = 0) => Engine.Destroy(obj, delay);
-		public static Object FindObjectOfType(Type type) => Engine.LiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
+		public static Object FindObjectOfType(Type type) => Engine.ActiveComponents().FirstOrDefault(type.IsInstanceOfType);
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents().Where(c => c is T && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.ActiveComponents().OfType<T>().ToArray();
 	}
 
 	public class GameObject : Object
@@ -63,7 +63,7 @@ namespace UnityEngine
 		internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 
 		public bool activeSelf => activeSelf_;
-		public bool activeInHierarchy => !destroyed && activeSelf_ && !IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => !destroyed && activeSelf_ && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool IsAsset => asset || (transform.parent != null && transform.parent.gameObject.IsAsset);
 
 		public void SetActive(bool value)

@@ -80,23 +80,35 @@ namespace UnityEngine
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
 
+		// A collider as placed this step: a box (half size h along right r and up u) or a circle (radius).
+		class Shape { public Collider2D c; public Rigidbody2D rb; public Vector2 ctr, h, r, u; public float radius, reach; }
+
 		internal static void Step(float dt)
 		{
-			var live = Engine.LiveComponents().Where(c => c.gameObject.activeInHierarchy).ToList();
+			var live = Engine.ActiveComponents();
 			foreach (var r in live.OfType<Rigidbody2D>()) r.Integrate(dt);
-			var cols = live.OfType<Collider2D>().Where(c => c.enabled).Select(c => (c, rb: c.attachedRigidbody)).ToList();
+			var shapes = live.OfType<Collider2D>().Where(c => c.enabled).Select(Place).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
+			for (int i = 0; i < shapes.Count; i++)
+				for (int j = i + 1; j < shapes.Count; j++)
 				{
-					var (a, ra) = cols[i]; var (b, rb) = cols[j];
-					if ((ra == null && rb == null) || ra == rb || ignored.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
-					if (Overlap(a, b)) now.Add((a, b));
+					Shape a = shapes[i], b = shapes[j];
+					if ((a.rb == null && b.rb == null) || a.rb == b.rb || (a.ctr - b.ctr).magnitude > a.reach + b.reach
+						|| ignored.Contains((a.c.gameObject.layer, b.c.gameObject.layer))) continue;
+					if (Overlap(a, b)) now.Add((a.c, b.c));
 				}
 			foreach (var p in now.Where(p => !contacts.Contains(p)).ToList()) Send(p, "Enter");
 			foreach (var p in contacts.Where(p => !now.Contains(p)).ToList())
 				if (p.Item1 && p.Item2) Send(p, "Exit");
 			contacts = now;
+		}
+
+		static Shape Place(Collider2D c)
+		{
+			Transform t = c.transform;
+			var s = new Shape { c = c, rb = c.attachedRigidbody, ctr = t.TransformPoint(c.offset), r = t.right, u = t.up, h = c.HalfSize, radius = c.Radius };
+			s.reach = s.radius > 0 ? s.radius : s.h.magnitude;
+			return s;
 		}
 
 		static void Send((Collider2D a, Collider2D b) p, string phase)
@@ -111,12 +123,12 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Overlap(Collider2D a, Collider2D b)
+		static bool Overlap(Shape a, Shape b)
 		{
-			if (a.Radius > 0 && b.Radius > 0) return (Center(a) - Center(b)).magnitude < a.Radius + b.Radius;
-			if (a.Radius > 0) return CircleBox(a, b);
-			if (b.Radius > 0) return CircleBox(b, a);
-			foreach (var axis in Axes(a).Concat(Axes(b)))
+			if (a.radius > 0 && b.radius > 0) return true;
+			if (a.radius > 0) return CircleBox(a, b);
+			if (b.radius > 0) return CircleBox(b, a);
+			foreach (var axis in new[] { a.r, a.u, b.r, b.u })
 			{
 				var (amin, amax) = Project(a, axis); var (bmin, bmax) = Project(b, axis);
 				if (amax < bmin || bmax < amin) return false;
@@ -124,22 +136,17 @@ namespace UnityEngine
 			return true;
 		}
 
-		static Vector2 Center(Collider2D c) => c.transform.TransformPoint(c.offset);
-		static Vector2[] Axes(Collider2D c) => new Vector2[] { c.transform.right, c.transform.up };
-
-		static (float, float) Project(Collider2D c, Vector2 axis)
+		static (float, float) Project(Shape s, Vector2 axis)
 		{
-			Vector2 ctr = Center(c), h = c.HalfSize, r = c.transform.right, u = c.transform.up;
-			float m = Dot(ctr, axis), e = Math.Abs(Dot(r, axis)) * h.x + Math.Abs(Dot(u, axis)) * h.y;
+			float m = Dot(s.ctr, axis), e = Math.Abs(Dot(s.r, axis)) * s.h.x + Math.Abs(Dot(s.u, axis)) * s.h.y;
 			return (m - e, m + e);
 		}
 
-		static bool CircleBox(Collider2D circle, Collider2D box)
+		static bool CircleBox(Shape circle, Shape box)
 		{
-			Vector2 d = Center(circle) - Center(box), h = box.HalfSize;
-			float x = Mathf.Clamp(Dot(d, box.transform.right), -h.x, h.x), y = Mathf.Clamp(Dot(d, box.transform.up), -h.y, h.y);
-			Vector2 closest = (Vector2)(box.transform.right * x) + (Vector2)(box.transform.up * y);
-			return (d - closest).magnitude < circle.Radius;
+			Vector2 d = circle.ctr - box.ctr;
+			float x = Mathf.Clamp(Dot(d, box.r), -box.h.x, box.h.x), y = Mathf.Clamp(Dot(d, box.u), -box.h.y, box.h.y);
+			return (d - box.r * x - box.u * y).magnitude < circle.radius;
 		}
 
 		static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
