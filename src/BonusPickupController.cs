@@ -79,8 +79,8 @@ public class BonusPickupController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Weighted pick: with weights 2,1,1 the total is 4 and a roll of 0..4 lands on the first entry
-	/// for 0, 1 and 2, the second for 3 and the third for 4.
+	/// Weighted pick: with weights 2,1,1 the total is 4 and a roll of 0..3 lands on the first entry
+	/// for 0 and 1, the second for 2 and the third for 3; a weight of 0 is never picked.
 	/// </summary>
 	Pickups _SelectRandomPickup(){
 		int weightTotal = 0;
@@ -88,21 +88,20 @@ public class BonusPickupController : MonoBehaviour {
 			weightTotal += ParseManager.BonusSelectionWeight[i];
 		}
 		
-		// Int overload of Range excludes the max, so the roll spans 0..weightTotal inclusive.
-		float randWeight = UnityEngine.Random.Range(0, weightTotal+1);
+		// Int overload of Range excludes the max, so the roll spans 0..weightTotal-1.
+		int randWeight = UnityEngine.Random.Range(0, weightTotal);
 		
 		int weightCounter = 0;
 		for (int i=0; i<PICKUPS_LENGHT; i++) {
 			weightCounter += ParseManager.BonusSelectionWeight[i];
-			if (randWeight <= weightCounter) {
+			if (randWeight < weightCounter) {
 				return (Pickups)(i+1); //first pickup is "none"
 			}
 		}
 
 		//error
 		Debug.LogError("Weight Selection Algorith Broke Returning Bonus None");
-		// Reached only if the roll exceeds the summed weights, which the inclusive range above
-		// never produces while weights are unchanged.
+		// Reached only if every weight is 0.
 		return Pickups.None;
 	}
 	

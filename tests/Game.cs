@@ -25,14 +25,16 @@ public sealed class Game : IDisposable
 	public readonly string Prefs;
 	public dynamic Player;
 
-	public Game(params string[] args) : this(null, args) { }
-
-	public Game(string prefs, params string[] args)
+	/// <summary>Starts the game with the example's options; without `--prefs FILE` (or with a null FILE) the saved
+	/// settings go to a new file.</summary>
+	public Game(params string[] args)
 	{
-		Prefs = prefs ?? Path.GetTempFileName();
+		if (!args.Contains("--prefs")) args = args.Concat(new[] { "--prefs", null }).ToArray();
+		int i = Array.IndexOf(args, "--prefs");
+		Prefs = args[i + 1] ??= Path.GetTempFileName();
 		Console.SetOut(output);
 		var type = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll")).GetType("UnityPlayer");
-		Player = Activator.CreateInstance(type, new object[] { args.Concat(new[] { "--prefs", Prefs }).ToArray() });
+		Player = Activator.CreateInstance(type, new object[] { args });
 		Player.Start();
 	}
 

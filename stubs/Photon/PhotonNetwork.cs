@@ -170,7 +170,7 @@ public static class PhotonNetwork
 		if (offline || state == State.Disconnected || state == State.Connecting) return 0;
 		long start = System.Diagnostics.Stopwatch.GetTimestamp();
 		PhotonServer.Ping();
-		return (int)Math.Ceiling(System.Diagnostics.Stopwatch.GetElapsedTime(start).TotalMilliseconds);
+		return Math.Max(1, (int)Math.Ceiling(System.Diagnostics.Stopwatch.GetElapsedTime(start).TotalMilliseconds));
 	}
 }
 
