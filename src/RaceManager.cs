@@ -62,25 +62,36 @@ public class RaceManager : Photon.MonoBehaviour
 
         else if (newState == EventManager.States.Countingdown)
         {
-            // Fills the grid up to four cars with AI before cars are placed on start points.
-            if (PhotonNetwork.room.playerCount < 4)
-            {
-                ControlAICarNeeded();
-            }
+            StartCoroutine(_FillAndPlaceGrid());
+        }
+    }
 
-            // Car i goes to start point i and its slot is published under a per-view key, so every
-            // client can read the same grid order.
-            for (int i = 0; i < CarsManager.cars.Count; i++)
-            {
-                Car car = CarsManager.GetCar(i);
-                car.transform.position = RaceStartPoint.GetStartPoint(i).position;
-                car.transform.rotation = RaceStartPoint.GetStartPoint(i).rotation;
+    // Cars join CarsManager in their Start, a frame after they are spawned, and a practice race
+    // counts down in the frame its player's car is spawned: so each step waits a frame.
+    IEnumerator _FillAndPlaceGrid()
+    {
+        yield return null;
 
-                ExitGames.Client.Photon.Hashtable setCarNewPosition = new ExitGames.Client.Photon.Hashtable();
-                setCarNewPosition.Add(Constants.CustomProperties.CarOrder + "_" + car.photonView.viewID, i);
+        // Fills the grid up to four cars with AI before cars are placed on start points.
+        if (PhotonNetwork.room.playerCount < 4)
+        {
+            ControlAICarNeeded();
+        }
 
-                PhotonNetwork.player.SetCustomProperties(setCarNewPosition);
-            }
+        yield return null;
+
+        // Car i goes to start point i and its slot is published under a per-view key, so every
+        // client can read the same grid order.
+        for (int i = 0; i < CarsManager.cars.Count; i++)
+        {
+            Car car = CarsManager.GetCar(i);
+            car.transform.position = RaceStartPoint.GetStartPoint(i).position;
+            car.transform.rotation = RaceStartPoint.GetStartPoint(i).rotation;
+
+            ExitGames.Client.Photon.Hashtable setCarNewPosition = new ExitGames.Client.Photon.Hashtable();
+            setCarNewPosition.Add(Constants.CustomProperties.CarOrder + "_" + car.photonView.viewID, i);
+
+            PhotonNetwork.player.SetCustomProperties(setCarNewPosition);
         }
     }
 

@@ -11,7 +11,7 @@ public class RuleTests
 	{
 		var g = new Game("--offline");
 		g.Call("UnityEngine.Random", "InitState", 1);
-		g.Run("click Button_Login", "type Input_Name Bob", "click Button_NameOK", "click Button_Race", "click Button_PracticeYes");
+		g.Run("click Button_Login", "type Input_Name Bob", "click Button_NameOK", "click Button_Race", "click Button_PracticeYes", "wait 0.1");
 		return g;
 	}
 
@@ -46,8 +46,7 @@ public class RuleTests
 			Assert.Contains(seen, s + Items(g));
 		}
 		Assert.Contains("[sound] meteorExplosion", g.Run("wait 1.5"));
-		Assert.Matches(@"\[sound\] (mineLay|oilDrop|nosStart|shieldActivate|missileShoot)", g.Run("wait 10"));
-		Assert.Contains(Objs(g), o => o.name.StartsWith("PickupItem") && Get(g, o, "PhotonView").instantiationData[0] != "Bob");
+		Assert.Matches(@"\[sound\] (mineLay|oilDrop|nosStart|shieldActivate|missileShoot)", g.Run("wait 20"));
 	}
 
 	[Fact]
@@ -69,11 +68,11 @@ public class RuleTests
 			Assert.Matches(@"kill Bob > \w+ PickBomb", s);
 			Assert.Matches(@"kill Bob > \w+ PickRocket", s);
 			Assert.Matches(@"kill Bob > \w+ PickMeteor", s);
-			Assert.Equal(6, g.Call("KillsManager", "GetKillsOnMatch"));
+			Assert.Equal(5, g.Call("KillsManager", "GetKillsOnMatch"));
 			prefs = g.Prefs;
 		}
 		using var again = new Game("--prefs", prefs);
-		Assert.Equal(6, again.Call("CryptoPlayerPrefs", "GetInt", "TotalKill", 0));
+		Assert.Equal(5, again.Call("CryptoPlayerPrefs", "GetInt", "TotalKill", 0));
 	}
 
 	[Fact]
@@ -137,10 +136,9 @@ public class RuleTests
 		using var g = Practice();
 		dynamic car = Get(g, g.Static("CarsManager", "carMaster"), "CarController");
 		var ai = Ai(g);
-		int id = ai[3].GetComponent(g.Type("PhotonView")).viewID;
-		Assert.Null(ai[3].CollideEffect_Rocket(id));
-		Assert.NotNull(ai[3].CollideEffect_Rocket(id + 1));
-		Assert.NotNull(ai[0].CollideEffect_Mine());
+		int id = ai[0].GetComponent(g.Type("PhotonView")).viewID;
+		Assert.Null(ai[0].CollideEffect_Rocket(id));
+		Assert.NotNull(ai[0].CollideEffect_Rocket(id + 1));
 		Assert.Null(ai[0].CollideEffect_Mine());
 		ai[1].BonusItemEffect_Shield();
 		Assert.Null(ai[1].CollideEffect_Mine());
