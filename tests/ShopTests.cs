@@ -48,8 +48,11 @@ public class ShopTests
 	public void CoinLabelCountsUpAndShopPaysVideoShareAndTweetRewardsOnce()
 	{
 		using var game = Start();
+		game.Static("ShadeBlockAll", "Instance").ActivateShade();
+		Assert.Contains("panel Shade", game.Run("show"));
 		string s = game.Run("click Button_Shop", "click Shop_InApp1", "click Shop_VideoAd", "show");
 		Assert.Contains("[store] purchase coin_pack_1: unpaid", s);
+		Assert.DoesNotContain("panel Shade", s);
 		Assert.Contains("label LabelCoin: 10\n", s);
 		s = game.Run("wait 1", "show");
 		Assert.Contains("label LabelCoin: 150\n", s);
