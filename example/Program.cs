@@ -8,6 +8,7 @@ static class Program
 	{
 		UnityPlayer player = new UnityPlayer(args);
 		player.Start();
+		player.Execute("show");
 		string line;
 		while ((line = Console.ReadLine()) != null && player.Execute(line)) { }
 		player.Quit();
