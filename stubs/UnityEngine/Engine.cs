@@ -70,7 +70,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = dt;
 			Time.time += dt;
-			Time.frameCount++;
 			var actions = nextFrame.ToList(); nextFrame.Clear();
 			foreach (var a in actions) Guard(a);
 			var live = Live().ToList();

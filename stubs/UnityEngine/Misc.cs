@@ -122,10 +122,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		public bool mute, loop;
-		[NonSerialized] public bool isPlaying;
-
-		public void Play() { isPlaying = true; Sound(clip); }
-		public void Stop() => isPlaying = false;
+		public void Play() => Sound(clip);
+		public void Stop() { } // nothing sounds on after a play here, so there is nothing to stop
 		public void PlayOneShot(AudioClip c) => Sound(c);
 
 		void Sound(AudioClip c)

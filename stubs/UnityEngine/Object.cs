@@ -151,12 +151,10 @@ namespace UnityEngine
 		internal bool awoken, started, live;
 
 		public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Timed { owner = this, name = method, due = Time.time + time });
-		public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.owner == this && i.name == method);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
 		public Coroutine StartCoroutine(string method) => Engine.StartRoutine(this, (IEnumerator)Engine.Find(GetType(), method, 0)?.Invoke(this, null), method);
 		public void StopCoroutine(string method) => Engine.routines.ForEach(r => { if (r.owner == this && r.name == method) r.done = true; });
-		public void StopAllCoroutines() => Engine.routines.ForEach(r => { if (r.owner == this) r.done = true; });
 	}
 
 	public class Coroutine
@@ -197,8 +195,8 @@ namespace UnityEngine
 			get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
 			set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
+		public Vector3 localEulerAngles => _localRotation.eulerAngles;
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
 
@@ -232,7 +230,7 @@ namespace UnityEngine
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
-		public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers);
+		public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
