@@ -82,7 +82,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get; }
-	public object[] ToArray() => data.ToArray();
 
 	public void Serialize<T>(ref T value)
 	{
