@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,6 +53,15 @@ public class RaceFinishManager : Singleton<RaceFinishManager>
 		meFinished = true;
 		PointManager.Instance.CalculateMatchPoint();
 		CoinManager.GainCoin(PointManager.Instance.GetMatchCoin());
+		StartCoroutine(_OpenFinishScreen());
+	}
+
+	/// <summary>
+	/// Opens on the next frame, once the PlayerFinishedRace RPC sent after this call has set the race time.
+	/// </summary>
+	IEnumerator _OpenFinishScreen()
+	{
+		yield return null;
 		finishScreen.SetActive(true);
 	}
 }

@@ -140,6 +140,9 @@ public class RaceTests
 		g.Run("wait 2");
 		foreach (string saved in new[] { "TotalPoint\t" + points, "CoinTotal\t" + points, "WinCount\t1" })
 			Assert.Contains(saved + "\n", File.ReadAllText(g.Prefs));
+		var posts = Regex.Matches(g.Run("click Prize_FBShare", "click Prize_Tweet"), @"\[share\] .* cars in ([\d.]+) seconds");
+		Assert.Equal(2, posts.Count);
+		foreach (Match post in posts) Assert.Equal(Num(s, "finish 1. Alice "), float.Parse(post.Groups[1].Value), 2);
 	}
 
 	[Fact]
