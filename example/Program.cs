@@ -1,4 +1,4 @@
-// The start: plays the Unity player's part. Options: --offline, --language NAME, --prefs FILE.
+// The start: plays the Unity player's part. Options: --offline, --language NAME, --prefs FILE, --message TEXT.
 // Reads one command a line from standard input until `quit` or the end of input, then saves the settings.
 using System;
 

@@ -24,10 +24,10 @@ public static class ParseManager
 	public static string String_FBShare_TR = "Online yarışıyorum. Beni geçebilir misin?";
 
 	/// <summary>
-	/// The message a server pushed; nothing delivers one, so it stays empty.
+	/// The message the backend has pushed to this device, empty while there is none.
 	/// </summary>
 	public static string GetBatchMessage()
 	{
-		return string.Empty;
+		return ParseBackend.PushedMessage;
 	}
 }

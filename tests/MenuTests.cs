@@ -108,6 +108,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void MessagePushedByTheBackendShowsInTheMessagePanelUntilClosed()
+	{
+		using (var quiet = new Game()) Assert.DoesNotContain("panel BatchMessage\n", quiet.Run("show"));
+		using var game = new Game("--message", "Double coins this weekend");
+		string s = game.Run("show");
+		Assert.Contains("panel BatchMessage\n", s);
+		Assert.Contains("label BatchMessageLabel: Double coins this weekend\n", s);
+		Assert.DoesNotContain("panel BatchMessage\n", game.Run("click Button_BatchClose", "show"));
+	}
+
+	[Fact]
 	public void DefaultNameGetsANumberAndASavedLongNameIsCutAtStart()
 	{
 		using (var game = new Game())
