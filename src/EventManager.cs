@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The race state. MenuManager and the buttons may assign state directly; ChangeState also
 /// announces the change.

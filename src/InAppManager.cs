@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Maps in-app shop items to the store's product ids: the coin packs InApp1 to InApp4 are
 /// "coin_pack_1" to "coin_pack_4", and the in-app car CarN (car index N - 1) is "car_N".

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The secret button code; entered, it turns car 0 into the special car for this run.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The match's points: 10 a kill, and 10 for each car behind the local car when it finished.
 /// </summary>

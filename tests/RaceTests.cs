@@ -118,8 +118,9 @@ public class RaceTests
 	{
 		using var g = Practice();
 		g.Run("wait 28");
-		foreach (dynamic car in g.Static("CarsManager", "cars"))
-			if (car.carAI) Assert.Equal(1, (int)car.playerLap);
+		var ai = ((System.Collections.IEnumerable)g.Static("CarsManager", "cars")).Cast<dynamic>().Where(c => (bool)c.carAI).ToList();
+		Assert.NotEmpty(ai);
+		foreach (dynamic car in ai) Assert.Equal(1, (int)car.playerLap);
 	}
 
 	[Fact]

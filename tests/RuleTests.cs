@@ -36,16 +36,16 @@ public class RuleTests
 	{
 		using var g = Practice();
 		Assert.DoesNotContain("sprite ActiveBonus: ActivateB 1", g.Run("wait 5", "show"));
-		foreach (var (bonus, sound, seen) in new[] { ("Mine", "[sound] mineLay", "PickupItem_Mine"), ("Oil", "[sound] oilDrop", "PickupItem_Oil"), ("Booster", "[sound] nosStart", "me boost"),
-			("Shield", "[sound] shieldActivate", "me shield"), ("Rocket", "[sound] missileShoot", "PickupItem_Rocket"), ("Meteor", "", "Meteor(Clone)") })
+		// The meteor sounds when it strikes, after its flight.
+		foreach (var (bonus, sound, seen, flight) in new[] { ("Mine", "[sound] mineLay", "PickupItem_Mine", 0f), ("Oil", "[sound] oilDrop", "PickupItem_Oil", 0f), ("Booster", "[sound] nosStart", "me boost", 0f),
+			("Shield", "[sound] shieldActivate", "me shield", 0f), ("Rocket", "[sound] missileShoot", "PickupItem_Rocket", 0f), ("Meteor", "[sound] meteorExplosion", "Meteor(Clone)", 1.5f) })
 		{
 			Hold(g, bonus);
 			string s = g.Run("click Button_UseBonus", "show");
-			Assert.Contains(sound, s);
 			Assert.Contains("sprite ActiveBonus: ActivateB 1", s);
 			Assert.Contains(seen, s + Items(g));
+			Assert.Contains(sound, s + g.Run("wait " + flight));
 		}
-		Assert.Contains("[sound] meteorExplosion", g.Run("wait 1.5"));
 		Assert.Matches(@"\[sound\] (mineLay|oilDrop|nosStart|shieldActivate|missileShoot)", g.Run("wait 20"));
 	}
 

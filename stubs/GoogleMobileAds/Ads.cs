@@ -17,13 +17,9 @@ namespace GoogleMobileAds.Api
 		public static readonly AdSize SmartBanner = new AdSize();
 	}
 
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Top }
 
-	public class Reward : EventArgs
-	{
-		public string Type;
-		public double Amount;
-	}
+	public class Reward : EventArgs { }
 
 	public class InterstitialAd
 	{
@@ -72,7 +68,7 @@ namespace GoogleMobileAds.Api
 			if (!loaded) return;
 			loaded = false;
 			Console.WriteLine("[ad] rewarded " + id + " shown");
-			if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+			if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
 			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 	}

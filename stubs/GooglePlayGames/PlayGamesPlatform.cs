@@ -8,14 +8,11 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform : ISocialPlatform
 	{
-		// Only a test sets this: sign-in is then refused.
-		public static bool RefuseSignIn;
 		static PlayGamesPlatform instance;
 		public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform()); } }
 
 		readonly LocalUser user = new LocalUser();
 		readonly Dictionary<string, long> best = new Dictionary<string, long>();
-		readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 		string defaultBoard;
 
 		public ILocalUser localUser { get { return user; } }
@@ -38,7 +35,6 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string id, double progress, Action<bool> callback)
 		{
-			achievements[id] = progress;
 			Console.WriteLine("[achievement] " + id);
 			if (callback != null) callback(true);
 		}
@@ -53,19 +49,11 @@ namespace GooglePlayGames
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string userName { get; private set; }
 
 			public void Authenticate(Action<bool> callback)
 			{
-				if (RefuseSignIn)
-				{
-					Console.WriteLine("[sign-in] refused");
-					callback(false);
-					return;
-				}
 				if (!authenticated) Console.WriteLine("[sign-in] local player signed in");
 				authenticated = true;
-				userName = "Player";
 				callback(true);
 			}
 		}

@@ -91,7 +91,6 @@ public static class PhotonNetwork
 		player.ID = r.players.Count; // actor number in the room
 		lastViewSub = 0;
 		Console.WriteLine("[photon] " + (created ? "created room " : "joined room ") + r.name);
-		if (created) Engine.SendToAll("OnCreatedRoom");
 		Engine.SendToAll("OnJoinedRoom");
 	}
 
@@ -108,10 +107,10 @@ public static class PhotonNetwork
 	{
 		if (room == null) { Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one."); return false; }
 		LeaveRoomNow();
-		if (offline) { Engine.SendToAll("OnLeftRoom"); return true; }
+		if (offline) return true;
 		// Online, the client goes back from the room to the master server.
 		state = State.Busy;
-		Later(() => { state = State.Ready; Engine.SendToAll("OnLeftRoom"); Engine.SendToAll("OnConnectedToMaster"); });
+		Later(() => { state = State.Ready; Engine.SendToAll("OnConnectedToMaster"); });
 		return true;
 	}
 

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered }
+public enum PhotonTargets { All, Others, MasterClient }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -56,17 +56,10 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	}
 }
 
-// Keeps the values that would drive the remote copies' extrapolation; there are no remote copies here.
+// Takes the values that would drive the remote copies' extrapolation; there are no remote copies here.
 public class PhotonTransformView : UnityEngine.MonoBehaviour
 {
-	public Vector3 synchronizedSpeed { get; private set; }
-	public float synchronizedTurnSpeed { get; private set; }
-
-	public void SetSynchronizedValues(Vector3 speed, float turnSpeed)
-	{
-		synchronizedSpeed = speed;
-		synchronizedTurnSpeed = turnSpeed;
-	}
+	public void SetSynchronizedValues(Vector3 speed, float turnSpeed) { }
 }
 
 // What OnPhotonSerializeView writes or reads; nothing sends it, since no remote copy exists.

@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SystemLanguage { Arabic, Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Thai, Turkish, Unknown }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -46,8 +46,6 @@ namespace UnityEngine
 			if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
 		}
 
-		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteAll() => values.Clear();
 		public static string GetString(string key, string def = "") => values.TryGetValue(key, out var v) ? v : def;
 		public static void SetString(string key, string value) => values[key] = value;
 		public static int GetInt(string key, int def = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : def;
@@ -115,10 +113,9 @@ namespace UnityEngine
 		public static AudioClip Create(string name, float length) => new AudioClip { name = name, length = length };
 	}
 
-	/// <summary>Prints each sound it plays and keeps it in Played.</summary>
+	/// <summary>Prints each sound it plays.</summary>
 	public class AudioSource : Behaviour
 	{
-		public static readonly List<string> Played = new List<string>();
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		public bool mute, loop;
@@ -129,7 +126,6 @@ namespace UnityEngine
 		void Sound(AudioClip c)
 		{
 			if (mute) return;
-			Played.Add(c?.name);
 			Console.WriteLine("[sound] " + c?.name);
 		}
 	}
@@ -147,7 +143,6 @@ namespace UnityEngine
 		{
 			public SocialPlatforms.ILocalUser localUser => this;
 			public bool authenticated => false;
-			public string userName => string.Empty;
 			public void Authenticate(Action<bool> callback) => callback(false);
 			public void ReportScore(long score, string board, Action<bool> callback) => callback(false);
 			public void ReportProgress(string id, double progress, Action<bool> callback) => callback(false);
@@ -162,7 +157,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
 	}
 
 	public interface ISocialPlatform

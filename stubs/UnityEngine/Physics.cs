@@ -35,7 +35,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 		public Rigidbody2D attachedRigidbody
 		{
 			get { for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody2D>(); if (r) return r; } return null; }
@@ -106,7 +105,7 @@ namespace UnityEngine
 		static Shape Place(Collider2D c)
 		{
 			Transform t = c.transform;
-			var s = new Shape { c = c, rb = c.attachedRigidbody, ctr = t.TransformPoint(c.offset), r = t.right, u = t.up, h = c.HalfSize, radius = c.Radius };
+			var s = new Shape { c = c, rb = c.attachedRigidbody, ctr = t.position, r = t.right, u = t.up, h = c.HalfSize, radius = c.Radius };
 			s.reach = s.radius > 0 ? s.radius : s.h.magnitude;
 			return s;
 		}
