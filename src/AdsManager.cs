@@ -182,11 +182,16 @@ public class AdsManager : Singleton<AdsManager>
 
             RewardedVideoAd.OnAdRewarded += rewardHandler;
 
-            // This close handler is never removed, so each showing adds one more.
-            RewardedVideoAd.OnAdClosed += (sender, e) =>
+            // The close handler removes itself and, for a video closed before its reward, the reward
+            // handler, so a later video pays only its own caller.
+            System.EventHandler<System.EventArgs> closeHandler = null;
+            closeHandler = (sender, e) =>
             {
                 ShadeBlockAll.Instance.DisableShade();
+                RewardedVideoAd.OnAdRewarded -= rewardHandler;
+                RewardedVideoAd.OnAdClosed -= closeHandler;
             };
+            RewardedVideoAd.OnAdClosed += closeHandler;
 
             RewardedVideoAd.Show();
         }

@@ -58,6 +58,8 @@ public class BonusPickupItem : Photon.MonoBehaviour  {
 	//Return flag=> true: there is a hit, false: nothing happens
 	bool _TriggerItem(GameObject g){
 		string killerName = null;
+		// Only a car is hit; a wall or another pickup leaves the item as it is.
+		if (g.GetComponent<CarController>() == null) return false;
 		
 		switch(pickupItem){
 		case BonusPickupController.Pickups.Mine:

@@ -50,7 +50,7 @@ public class FinishGameCountdown : Singleton<FinishGameCountdown>
 
         if (secondsLeft == -1)
         {
-            if (playerMeFinished)
+            if (!playerMeFinished)
             {
                 SoundManager.Instance.PlaySFX_FinishLose();
             }

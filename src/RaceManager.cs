@@ -72,8 +72,8 @@ public class RaceManager : Photon.MonoBehaviour
     {
         yield return null;
 
-        // Fills the grid up to four cars with AI before cars are placed on start points.
-        if (PhotonNetwork.room.playerCount < 4)
+        // The master alone fills the grid up to four cars with AI before cars are placed on start points.
+        if (PhotonNetwork.isMasterClient && PhotonNetwork.room.playerCount < 4)
         {
             ControlAICarNeeded();
         }

@@ -42,6 +42,9 @@ public class ShopItem : MonoBehaviour {
 			}
 			else {
 				GetComponent<Collider2D>().enabled = true;
+				foreach (UISprite s in GetComponentsInChildren<UISprite> ()) {
+					s.color = Color.white;
+				}
 			}
 		}
 	}

@@ -158,6 +158,7 @@ public class RaceTests
 		Assert.Contains("panel FinishScreen", s);
 		Assert.Matches(@"finish 1\. \w+ [\d.]+\nfinish 2\. \w+ [\d.]+\nfinish 3\. \w+ [\d.]+\n", s);
 		Assert.DoesNotMatch(@"finish \d\. Alice", s);
+		Assert.Contains("[sound] finishLose", g.Output);
 		Assert.Contains("label LabelMatchCoin: 0", s);
 		Assert.Contains("[ad] interstitial ADMOB_GAME_OVER_INTERSTITIAL_AD_UNIT_ID shown", g.Output);
 		s = g.Run("click Prize_FBShare", "click Prize_FBShare", "click Prize_VideoAd", "show");

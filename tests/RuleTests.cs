@@ -61,8 +61,12 @@ public class RuleTests
 			{
 				Hold(g, bonus);
 				g.Run("click Button_UseBonus", "wait 0.2");
-				Objs(g).Last(o => o.name.StartsWith("PickupItem_" + bonus)).SendMessage("OnTriggerEnter2D", Get(g, ai[i], "UnityEngine.Collider2D"));
+				var item = Objs(g).Last(o => o.name.StartsWith("PickupItem_" + bonus));
+				// A tree is no car: the item stays for the car it meets next.
+				item.SendMessage("OnTriggerEnter2D", Get(g, Obj(g, "Tree"), "UnityEngine.Collider2D"));
+				item.SendMessage("OnTriggerEnter2D", Get(g, ai[i], "UnityEngine.Collider2D"));
 			}
+			Assert.DoesNotContain("NullReferenceException", g.Output);
 			Hold(g, "Meteor");
 			string s = g.Run("wait 1.5", "click Button_UseBonus", "wait 1.5", "show");
 			Assert.Matches(@"kill Bob > \w+ PickBomb", s);

@@ -19,9 +19,9 @@ namespace Utility
 
             StringReader textStream = new StringReader(BotNameList.text);
 
-            // The range excludes 9552, so the last line read is at most line 9551. A draw of 0
-            // returns an empty string, and a file shorter than the draw yields null.
-            int randomNumber = UnityEngine.Random.Range(0, 9552);
+            // The range excludes 9552, so the draw reads lines 1 to 9551 and returns the last one
+            // read; a file shorter than the draw yields null.
+            int randomNumber = UnityEngine.Random.Range(1, 9552);
             string returnValue = string.Empty;
 
             for (int i = 0; i < randomNumber; i++)

@@ -51,10 +51,12 @@ namespace GoogleMobileAds.Api
 		public void Hide() { Console.WriteLine("[ad] banner " + id + " hidden"); }
 	}
 
-	// One shared rewarded video: shown once per load, it reports the reward, then closed.
+	// One shared rewarded video: shown once per load, it reports the reward, then closed; a test's own call
+	// may have the viewer close it before the reward.
 	public class RewardBasedVideoAd
 	{
 		public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+		public static bool ClosedBeforeReward;
 		string id;
 		bool loaded;
 		public event EventHandler<Reward> OnAdRewarded;
@@ -68,7 +70,7 @@ namespace GoogleMobileAds.Api
 			if (!loaded) return;
 			loaded = false;
 			Console.WriteLine("[ad] rewarded " + id + " shown");
-			if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+			if (OnAdRewarded != null && !ClosedBeforeReward) OnAdRewarded(this, new Reward());
 			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 	}
