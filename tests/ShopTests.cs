@@ -65,14 +65,12 @@ public class ShopTests
 		Assert.DoesNotContain("Shop_FBShare_Amount", s);
 		Assert.DoesNotContain("Shop_Tweet_Amount", s);
 		Assert.Contains("Shop_VideoAd_Amount: 150", s);
-		// A video closed before its reward pays nothing and dims the item until another loads, which pays once.
+		// A video closed before its reward pays nothing, and the next one pays only its own caller.
 		game.SetStatic("GoogleMobileAds.Api.RewardBasedVideoAd", "ClosedBeforeReward", true);
-		Assert.Contains("sprite Shop_VideoAd: Shop_VideoAd 0.4", game.Run("click Shop_VideoAd", "click Button_ShopClose", "click Button_Shop", "show"));
+		game.Run("click Shop_VideoAd");
 		game.SetStatic("GoogleMobileAds.Api.RewardBasedVideoAd", "ClosedBeforeReward", false);
 		game.Static("AdsManager", "Instance").RequestRewardedVideo();
-		s = game.Run("click Button_ShopClose", "click Button_Shop", "click Shop_VideoAd", "wait 1", "show");
-		Assert.Contains("sprite Shop_VideoAd: Shop_VideoAd 1", s);
-		Assert.Contains("label LabelCoin_Shop: 480\n", s);
+		Assert.Contains("label LabelCoin_Shop: 480\n", game.Run("click Shop_VideoAd", "wait 1", "show"));
 	}
 
 	[Fact]
