@@ -25,7 +25,7 @@ public class BonusPickupController : MonoBehaviour {
 	/// Number of selectable pickups, every member but None; must match the count of weights read
 	/// from ParseManager.BonusSelectionWeight.
 	/// </summary>
-	public const int PICKUPS_LENGHT = 6;
+	public const int PICKUPS_LENGTH = 6;
 
 	CarController carScript;
 	Car car;
@@ -84,7 +84,7 @@ public class BonusPickupController : MonoBehaviour {
 	/// </summary>
 	Pickups _SelectRandomPickup(){
 		int weightTotal = 0;
-		for (int i=0; i<PICKUPS_LENGHT; i++) {
+		for (int i=0; i<PICKUPS_LENGTH; i++) {
 			weightTotal += ParseManager.BonusSelectionWeight[i];
 		}
 		
@@ -92,7 +92,7 @@ public class BonusPickupController : MonoBehaviour {
 		int randWeight = UnityEngine.Random.Range(0, weightTotal);
 		
 		int weightCounter = 0;
-		for (int i=0; i<PICKUPS_LENGHT; i++) {
+		for (int i=0; i<PICKUPS_LENGTH; i++) {
 			weightCounter += ParseManager.BonusSelectionWeight[i];
 			if (randWeight < weightCounter) {
 				return (Pickups)(i+1); //first pickup is "none"

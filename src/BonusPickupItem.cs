@@ -57,33 +57,33 @@ public class BonusPickupItem : Photon.MonoBehaviour  {
 	
 	//Return flag=> true: there is a hit, false: nothing happens
 	bool _TriggerItem(GameObject g){
-		string killerName = null;
+		string killedName = null;
 		// Only a car is hit; a wall or another pickup leaves the item as it is.
 		if (g.GetComponent<CarController>() == null) return false;
 		
 		switch(pickupItem){
 		case BonusPickupController.Pickups.Mine:
 			// A null result means no hit was registered and the item survives.
-			killerName = g.GetComponent<CarController>().CollideEffect_Mine();
+			killedName = g.GetComponent<CarController>().CollideEffect_Mine();
 			break;
 		case BonusPickupController.Pickups.Oil:
 			g.GetComponent<CarController>().CollideEffect_Oil();
 			// Oil is always consumed on contact and reports no kill.
 			return true;
 		case BonusPickupController.Pickups.Rocket:
-			killerName = g.GetComponent<CarController>().CollideEffect_Rocket((int)photonView.instantiationData[1]);
+			killedName = g.GetComponent<CarController>().CollideEffect_Rocket((int)photonView.instantiationData[1]);
 			break;
 		default:
 			Debug.LogWarning("Pickup behaviour is not defined! "+g.name);
 			break;
 		}
 
-		if (killerName != null) {
-			string killerNamePARAM = photonView.instantiationData[0].ToString();
-			if (killerNamePARAM == string.Empty || killerNamePARAM == null)
-				KillsManager.KillReport(string.Empty, killerName, pickupItem);
+		if (killedName != null) {
+			string killerName = photonView.instantiationData[0].ToString();
+			if (killerName == string.Empty || killerName == null)
+				KillsManager.KillReport(string.Empty, killedName, pickupItem);
 			else
-				KillsManager.KillReportAI(killerNamePARAM, killerName, pickupItem);
+				KillsManager.KillReportAI(killerName, killedName, pickupItem);
 			return true;
 		}else return false;
 	}

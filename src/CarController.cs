@@ -198,7 +198,7 @@ public abstract class CarController : MonoBehaviour
 
     public void BonusItemEffect_Booster()
     {
-        SoundManager.Instance.ToogleNosLoop(true);
+        SoundManager.Instance.ToggleNosLoop(true);
         GetComponent<Rigidbody2D>().mass = lightMass;
         nosActive = true;
         // Stacks boosts: a pickup during an active boost adds 5 s to the end time instead of
@@ -220,7 +220,7 @@ public abstract class CarController : MonoBehaviour
     {
         if (Time.time > boosterFinishTime)
         {
-            SoundManager.Instance.ToogleNosLoop(false);
+            SoundManager.Instance.ToggleNosLoop(false);
             GetComponent<Rigidbody2D>().mass = normalMass;
             nosActive = false;
         }

@@ -75,9 +75,9 @@ public class CarSelectManager : Singleton<CarSelectManager>
 
         if (purchasableCarEnum == -1)
         {
-            bool boughtSucces = CoinManager.SpendCoin(Constants.CarPrices.Car[buyingCar]);
+            bool boughtSuccess = CoinManager.SpendCoin(Constants.CarPrices.Car[buyingCar]);
 
-            if (boughtSucces)
+            if (boughtSuccess)
             {
                 selectedCar = buyingCar;
 				CryptoPlayerPrefsX.SetBool(Constants.PPStrings.CarOwn + buyingCar, true);
@@ -117,7 +117,7 @@ public class CarSelectManager : Singleton<CarSelectManager>
 
     #region Events
 
-    public static void CarSelectOpenned()
+    public static void CarSelectOpened()
     {
         Instance._UpdateGarageCarScripts();
     }

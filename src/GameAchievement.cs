@@ -7,20 +7,20 @@ public class GameAchievement : MonoBehaviour
 
     int achievementIndex;
     string achievementID;
-    string achievemtnPPString;
+    string achievementPPString;
 
     public GameAchievement(int index)
     {
         achievementIndex = index;
         achievementID = AchievementManager.AchievementIDs[achievementIndex];
         // The ID doubles as the saved-preference key.
-        achievemtnPPString = AchievementManager.AchievementIDs[achievementIndex];
+        achievementPPString = AchievementManager.AchievementIDs[achievementIndex];
         _CheckStatus();
     }
 
     void _CheckStatus()
     {
-        isCompleted = CryptoPlayerPrefsX.GetBool(achievemtnPPString, false);
+        isCompleted = CryptoPlayerPrefsX.GetBool(achievementPPString, false);
     }
 
     public void CompleteAchievement()
@@ -34,7 +34,7 @@ public class GameAchievement : MonoBehaviour
             {
                 if (success)
                 {
-                    CryptoPlayerPrefsX.SetBool(achievemtnPPString, true);
+                    CryptoPlayerPrefsX.SetBool(achievementPPString, true);
                     _CheckStatus();
                 }
             });

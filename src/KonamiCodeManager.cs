@@ -20,7 +20,7 @@ public class KonamiCodeManager : Singleton<KonamiCodeManager>
 		if (step < code.Length) return;
 		step = 0;
 		codeActive = true;
-		CarSelectManager.CarSelectOpenned();
+		CarSelectManager.CarSelectOpened();
 	}
 
 	public static bool KonamiCodeActive()

@@ -106,7 +106,7 @@ public class MenuManager : Singleton<MenuManager> {
 		SoundManager.Instance.PlayRaceButtonSkidSound ();
 		_DisableAll ();
 		menu_2_SelectCar.SetActive (true);
-		CarSelectManager.CarSelectOpenned();
+		CarSelectManager.CarSelectOpened();
 		EventManager.state = EventManager.States.NotStarted;
 	}
 

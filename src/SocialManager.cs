@@ -141,12 +141,12 @@ public class SocialManager : MonoBehaviour
                                                                         {"name", postRedirectLinkName},
                                                                         {"caption", postCaption},
                                                                         {"description", shareString}};
-        System.Collections.Generic.Dictionary<string, string> temp = new System.Collections.Generic.Dictionary<string, string>();
+        System.Collections.Generic.Dictionary<string, string> stringParams = new System.Collections.Generic.Dictionary<string, string>();
 
         // Each value must be a string, or the cast throws.
         foreach (System.Collections.Generic.KeyValuePair<string, object> kvp in dictParams)
-            temp.Add(kvp.Key, (string)kvp.Value);
-        ShareSheets.ShowFacebookComposer(temp);
+            stringParams.Add(kvp.Key, (string)kvp.Value);
+        ShareSheets.ShowFacebookComposer(stringParams);
     }
 
     //--Twitter Posts

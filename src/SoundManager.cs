@@ -96,7 +96,7 @@ public class SoundManager : Singleton<SoundManager>
         if (newState == EventManager.States.Countingdown)
         {
             PlayMusic_InGame();
-            ToogleNosLoop(false);
+            ToggleNosLoop(false);
             PlaySFX_MotorStart();
 
             // Stops the menu skid fade so it does not keep changing carSkid during the race.
@@ -108,7 +108,7 @@ public class SoundManager : Singleton<SoundManager>
         {
             MotorSoundPlayer.volume = 0;
             CarPlayer.carSkid = 0;
-            ToogleNosLoop(false);
+            ToggleNosLoop(false);
         }
     }
 
@@ -189,7 +189,7 @@ public class SoundManager : Singleton<SoundManager>
         SFXPlayer.PlayOneShot(nosStartSFX);
     }
 
-    public void ToogleNosLoop(bool active)
+    public void ToggleNosLoop(bool active)
     {
         if (active)
         {
