@@ -52,7 +52,7 @@ public class CarAI : CarController {
 		//adding force
 		GetComponent<Rigidbody2D>().AddForce(transform.up*ParseManager.Car_Speed*_speedReductionByAngle*(0.7f));
 
-		transformView.SetSynchronizedValues((Vector2)GetComponent<Rigidbody2D>().velocity, GetComponent<Rigidbody2D>().angularVelocity);
+		transformView.SetSynchronizedValues(GetComponent<Rigidbody2D>().velocity, GetComponent<Rigidbody2D>().angularVelocity);
 	}
 
 	/// <summary>

@@ -34,10 +34,8 @@ public class GarageCar : MonoBehaviour
         carIndex = transform.GetSiblingIndex();
         // Tile order must match the order of carPrefabReference.cars, or a tile shows the wrong
         // car.
-        var _sprite = carPrefabReference.cars[carIndex];
-
         //Set Current Car Sprite
-        carImage.sprite = _sprite;
+        carImage.sprite = carPrefabReference.cars[carIndex];
     }
 
     //This Method Can Be Invoked To Update For Particular Car

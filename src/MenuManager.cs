@@ -130,7 +130,7 @@ public class MenuManager : Singleton<MenuManager> {
         {
             // The game version string is "2." followed by the loaded level index, so only clients
             // on the same scene index are matched together.
-            PhotonNetwork.ConnectUsingSettings(((byte)2) + "." + Application.loadedLevel);
+            PhotonNetwork.ConnectUsingSettings(2 + "." + Application.loadedLevel);
             Debug.LogWarning("Player trying to start race. Photon is not ready for it yet");
         }
 	}

@@ -10,8 +10,7 @@ public class ShopItem : MonoBehaviour {
 
 	public enum ShopItems {
 		/// <summary>
-		/// Indices InApp1 to InApp4 are 0 to 3, VideoAd is 4, FBShare 15 and Tweet 16; the reward
-		/// lines use these numbers directly.
+		/// Indices InApp1 to InApp4 are 0 to 3, VideoAd is 4, FBShare 15 and Tweet 16.
 		/// </summary>
 		InApp1, InApp2, InApp3, InApp4, VideoAd,
 		Car8, Car12, Car16, Car18, Car19, Car25, Car32, Car40, Car46, Car47,
@@ -126,7 +125,7 @@ public class ShopItem : MonoBehaviour {
         if (itemType == ShopItems.VideoAd)
         {
             // Pays the VideoAd amount on every callback, with no limit on uses.
-            CoinManager.GainCoin(Constants.ShopCoins[4]);
+            CoinManager.GainCoin(Constants.ShopCoins[(int)ShopItems.VideoAd]);
         }
     }
 
@@ -138,7 +137,7 @@ public class ShopItem : MonoBehaviour {
         if(result){
             if(itemType == ShopItems.FBShare){
                 if(!shopItemUsed){
-                    CoinManager.GainCoin(Constants.ShopCoins[15]);
+                    CoinManager.GainCoin(Constants.ShopCoins[(int)ShopItems.FBShare]);
                 }
                 // Marked used after any successful share, even when already used.
                 CryptoPlayerPrefsX.SetBool(ppString, true);
@@ -161,7 +160,7 @@ public class ShopItem : MonoBehaviour {
         if(result){
             if(itemType == ShopItems.Tweet){
                 if(!shopItemUsed){
-                    CoinManager.GainCoin(Constants.ShopCoins[16]);
+                    CoinManager.GainCoin(Constants.ShopCoins[(int)ShopItems.Tweet]);
                 }
                 CryptoPlayerPrefsX.SetBool(ppString, true);
             }
@@ -181,15 +180,14 @@ public class ShopItem : MonoBehaviour {
 	private void _SetPriceLabels () {
 		if (!gameObject.activeInHierarchy) { return; }
 		if (itemType == ShopItems.InApp1 || itemType == ShopItems.InApp2 || itemType == ShopItems.InApp3 || itemType == ShopItems.InApp4) {
-			string temp = string.Empty;
-			temp = InAppManager.GetInAppPriceString((int)itemType);
+			string priceString = InAppManager.GetInAppPriceString((int)itemType);
 			// A null price means the store has not loaded yet; this tries again every 0.5 seconds
 			// while the object is active.
-			if (temp == null) {
+			if (priceString == null) {
 				Invoke ("_SetPriceLabels", 0.5f);
 			}
 			else {
-				priceLabel.text = temp;
+				priceLabel.text = priceString;
 			}
 		}
     }
