@@ -104,27 +104,27 @@ public class RaceManager : Photon.MonoBehaviour
         if (CarsManager.cars.Count >= 4)
             return;
 
-        GameObject carPrefab = PhotonNetwork.Instantiate(Constants.Prefabs.CarAI,
+        GameObject carObject = PhotonNetwork.Instantiate(Constants.Prefabs.CarAI,
                                                          Vector3.zero, //Collect Start Position 
                                                          Quaternion.identity, //Collect Start Rotation
                                                          0);
-        Car carController = carPrefab.GetComponent<Car>();
-        carController.selectedCar = Random.Range(0, carController.cars.Length);
-        carController.carSpecialActive = Random.value < 0.1f;
+        Car carScript = carObject.GetComponent<Car>();
+        carScript.selectedCar = Random.Range(0, carScript.cars.Length);
+        carScript.carSpecialActive = Random.value < 0.1f;
 
-        carPrefab.AddComponent<CarAI>();
-        carPrefab.AddComponent<BonusPickupController>();
-        carPrefab.AddComponent<CheckPointController>();
+        carObject.AddComponent<CarAI>();
+        carObject.AddComponent<BonusPickupController>();
+        carObject.AddComponent<CheckPointController>();
 
         ExitGames.Client.Photon.Hashtable values = new ExitGames.Client.Photon.Hashtable();
         // Properties are keyed by view ID on the local player, so several cars owned by this
         // client keep separate entries.
-        values.Add(Constants.CustomProperties.CarName + "_" + carController.photonView.viewID, Utility.BotNames.GetRandomBotName());
-        values.Add(Constants.CustomProperties.CarSelect + "_" + carController.photonView.viewID, carController.selectedCar);
-        values.Add(Constants.CustomProperties.CarSpecial + "_" + carController.photonView.viewID, carController.carSpecialActive);
+        values.Add(Constants.CustomProperties.CarName + "_" + carScript.photonView.viewID, Utility.BotNames.GetRandomBotName());
+        values.Add(Constants.CustomProperties.CarSelect + "_" + carScript.photonView.viewID, carScript.selectedCar);
+        values.Add(Constants.CustomProperties.CarSpecial + "_" + carScript.photonView.viewID, carScript.carSpecialActive);
         // A finish stamp of 0 marks a car that has not finished yet. ControlLapMax later writes
         // the Photon time of the finish here.
-        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0f);
+        values.Add(Constants.CustomProperties.RaceFinished + "_" + carScript.photonView.viewID, 0f);
 
         PhotonNetwork.player.SetCustomProperties(values);
    }
@@ -229,22 +229,22 @@ public class RaceManager : Photon.MonoBehaviour
     {
         int carPos = 0;
 
-        GameObject carPrefab = PhotonNetwork.Instantiate(Constants.Prefabs.Car,
+        GameObject carObject = PhotonNetwork.Instantiate(Constants.Prefabs.Car,
                                                          RaceStartPoint.GetStartPoint(carPos).position,
                                                          RaceStartPoint.GetStartPoint(carPos).rotation,
                                                          0);
-        Car carController = carPrefab.GetComponent<Car>();
+        Car carScript = carObject.GetComponent<Car>();
 
         ExitGames.Client.Photon.Hashtable values = new ExitGames.Client.Photon.Hashtable();
-        values.Add(Constants.CustomProperties.CarName + "_" + carController.photonView.viewID, carController.photonView.owner.NickName);
-        values.Add(Constants.CustomProperties.CarSelect + "_" + carController.photonView.viewID, CarSelectManager.GetSelectedCar());
-        values.Add(Constants.CustomProperties.CarSpecial + "_" + carController.photonView.viewID, CarSelectManager.GetCarSpecialActive());
-        values.Add(Constants.CustomProperties.RaceFinished + "_" + carController.photonView.viewID, 0f);
+        values.Add(Constants.CustomProperties.CarName + "_" + carScript.photonView.viewID, carScript.photonView.owner.NickName);
+        values.Add(Constants.CustomProperties.CarSelect + "_" + carScript.photonView.viewID, CarSelectManager.GetSelectedCar());
+        values.Add(Constants.CustomProperties.CarSpecial + "_" + carScript.photonView.viewID, CarSelectManager.GetCarSpecialActive());
+        values.Add(Constants.CustomProperties.RaceFinished + "_" + carScript.photonView.viewID, 0f);
         PhotonNetwork.player.SetCustomProperties(values);
 
         // When more than four cars exist, one AI car is dropped so a real player takes its place.
         // At most one is removed per join.
-        if (carPrefab != null)
+        if (carObject != null)
         {
             //Control Number Player In The Race
             if (CarsManager.cars.Count > 4)
@@ -259,9 +259,9 @@ public class RaceManager : Photon.MonoBehaviour
                 }
             }
 
-            carPrefab.AddComponent<CarPlayer>();
-            carPrefab.AddComponent<BonusPickupController>();
-            carPrefab.AddComponent<CheckPointController>();
+            carObject.AddComponent<CarPlayer>();
+            carObject.AddComponent<BonusPickupController>();
+            carObject.AddComponent<CheckPointController>();
 
             // Only the master writes the room start time, set 20 s ahead (COUNTDOWN_TIME[0]).
             // Other clients read that shared value.
